@@ -20,7 +20,7 @@ namespace MaskEditor {
         public Image CurrentImage {
             get { return currentImage; }
             set {
-                currentImage = value;
+                pictureBox.Image = value;
                 SetImage();
             }
         }
@@ -69,7 +69,7 @@ namespace MaskEditor {
         }
 
         /// <summary>
-        /// Reads the image from the picture box rather than the assigned value, and every call
+        /// Reads the image from the picture box, where CurrentImage puts it, and every call
         /// replaces the mask with a new, fully transparent one, discarding earlier painting.
         /// </summary>
         public void SetImage() {

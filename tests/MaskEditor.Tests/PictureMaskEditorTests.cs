@@ -99,6 +99,13 @@ namespace MaskEditor.Tests {
             Show(null);
             box.Press(MouseButtons.Left, 60, 60);
             Assert.Equal(pastEdge, box.Seen(60, 60));
+
+            Bitmap picture = WhitePicture(200, 200);
+            editor.CurrentImage = picture;
+            Assert.Same(picture, editor.CurrentImage);
+            Assert.Equal(White, box.Seen(150, 150));
+            box.Press(MouseButtons.Left, 60, 60);
+            Assert.NotEqual(White, box.Seen(60, 60));
         }
 
         [Fact]
