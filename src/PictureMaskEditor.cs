@@ -74,6 +74,8 @@ namespace MaskEditor {
         /// </summary>
         public void SetImage() {
             currentImage = pictureBox.Image;
+            maskCanvas?.Dispose();
+            currentMask?.Dispose();
             if (currentImage != null) {
                 // The mask has the image's size and is drawn at the box origin.
                 currentMask = new Bitmap(currentImage.Width, currentImage.Height, PixelFormat.Format32bppPArgb);
