@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
-using MaskEditor;
 
 namespace MaskEditor {
     public class PictureMaskEditor {
@@ -37,7 +36,7 @@ namespace MaskEditor {
                     red = (byte)(255 - pixelColor.R);
                     green = (byte)(255 - pixelColor.G);
                     blue = (byte)(255 - pixelColor.B);
-                    bitmapImage.SetPixel(x, y, Color.FromArgb((int)alpha, (int)red, (int)green, (int)blue));
+                    bitmapImage.SetPixel(x, y, Color.FromArgb(alpha, red, green, blue));
                 }
             }
         }
@@ -87,9 +86,8 @@ namespace MaskEditor {
         }
 
         void pictureBox_Paint(object sender, PaintEventArgs e) {
-            Graphics g = e.Graphics;
             if (currentMask != null) {
-                g.DrawImage(currentMask, 0, 0);
+                e.Graphics.DrawImage(currentMask, 0, 0);
             }
         }
 
