@@ -122,8 +122,7 @@ namespace MaskEditor {
                     // SourceCopy makes the fill replace mask pixels with its zero alpha; under
                     // SourceOver a fully transparent fill would leave them unchanged.
                     maskCanvas.CompositingMode = CompositingMode.SourceCopy;
-                    Color transPoint = Color.FromArgb(0, 255,255,255);
-                    using (Brush transBrush = new SolidBrush(transPoint)) {
+                    using (Brush transBrush = new SolidBrush(Color.Transparent)) {
                         // Erases an 18 by 18 circle centred on the cursor, whatever the size of
                         // the clear brush.
                         maskCanvas.FillEllipse(transBrush, new Rectangle(e.X-9, e.Y-9, 18, 18));
